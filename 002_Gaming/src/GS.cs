@@ -107,6 +107,9 @@ public class GS : MonoBehaviour
 		NotificationCentre.Instance.AddObserver(this, "FreeCoinsFail");
 
 		instance = this;
+		DontDestroyOnLoad(gameObject);
+		IsEncrypt = IsEncryptDataFile;
+		SecurityKey = EncryptionKey;
 	}
 
 	void Start ()

@@ -2,12 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-[System.Serializable]
-public class FontColor
-{
-    public Color _Normal;    
-}
-
 
 public class Helpmanager : MonoBehaviour {
 	

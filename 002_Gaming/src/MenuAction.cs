@@ -185,7 +185,7 @@ public class MenuAction : MonoBehaviour
     void LoginFacebook()
     {
         Debug.Log("Facebook LoginFacebook called: ");
-        FacebookAndroid.setSessionLoginBehavior(FacebookSessionLoginBehavior.SuppressSSO);
+        FacebookAndroid.setSessionLoginBehavior(FacebookSessionLoginBehavior.SUPPRESS_SSO);
         // After publish permission has been granted once, later logins use a plain login instead
         // of requesting the "email" read permission again.
         if (GS.PlayerProgress.ISPermissions)
