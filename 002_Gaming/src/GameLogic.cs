@@ -572,9 +572,9 @@ public class GameLogic : MonoBehaviour {
 					Row_Index = i;
 					Col_IndexY = j;
 					MovesRemaining = true;
-					// Setting both loop counters past their limits leaves both loops at once.
+					// Setting j past its row and i to the last row leaves both loops at once.
 					j = _Cells[i].Count;
-					i = _Cells.Count;
+					i = _Cells.Count - 1;
 				}
 			}
 		}
