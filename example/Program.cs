@@ -167,7 +167,7 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The screen as text: each board's tiles row by row, the other visible texts, the visible buttons, the layer.
+		/// The screen as text: each board's tiles row by row, the other visible texts, the layer.
 		/// </summary>
 		public static string Screen()
 		{
@@ -204,16 +204,6 @@ namespace Example
 					sb.AppendLine(mesh.name + ": " + mesh.text.Replace("\n", " / "));
 				}
 			}
-			sb.Append("buttons:");
-			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
-			{
-				if (Shown(button.transform))
-				{
-					Texture icon = button.renderer.material.mainTexture;
-					sb.Append(" " + PathOf(button.transform) + (icon != null ? "=" + icon.name : string.Empty));
-				}
-			}
-			sb.AppendLine();
 			sb.AppendLine("layer: " + GameEngine.CurrentLayer);
 			return sb.ToString();
 		}
@@ -229,11 +219,6 @@ namespace Example
 			Vector3 s = t.lossyScale;
 			Vector3 p = GuiCamera().WorldToScreenPoint(t.position);
 			return t.gameObject.activeInHierarchy && s.x != 0f && s.y != 0f && p.x >= 0f && p.x <= UnityEngine.Screen.width && p.y >= 0f && p.y <= UnityEngine.Screen.height;
-		}
-
-		static string PathOf(Transform t)
-		{
-			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 		}
 	}
 

@@ -72,7 +72,6 @@ namespace UnityEngine
 	{
 		public Transform transform;
 		public Collider collider;
-		public Vector3 point;
 	}
 
 	public static class Physics
@@ -97,7 +96,6 @@ namespace UnityEngine
 					best = dz;
 					hit.transform = go.transform;
 					hit.collider = c;
-					hit.point = new Vector3(ray.origin.x, ray.origin.y, p.z);
 				}
 			}
 			return hit.collider != null;
@@ -230,13 +228,11 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public bool isPlaying;
-		public string clipName;
 
 		public bool Play() { return Play(string.Empty); }
 
 		public bool Play(string animation)
 		{
-			clipName = animation;
 			isPlaying = true;
 			return true;
 		}

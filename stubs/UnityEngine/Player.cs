@@ -10,10 +10,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Space,
-		Escape,
-		Return
+		A
 	}
 
 	public static class Player
