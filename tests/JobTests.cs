@@ -363,12 +363,13 @@ namespace Tests
 			GS gs = App.Find<GS>("00_ScriptObject_S0");
 			GS.IsEncrypt = true;
 			GS.PlayerProgress.HighScore = 42;
+			GS.PlayerProgress.cellArray[1][2] = 9;
 			GS.SavePlayerPreferences();
 			Assert.DoesNotContain("HighScore", App.SavedFile());
 			GS.PlayerProgress = new PlayerPreferance();
 			Assert.True(GS.LoadPlayerPreferences());
 			Assert.Equal(42, GS.PlayerProgress.HighScore);
-			Assert.Equal(4, GS.PlayerProgress.cellArray.Count);
+			Assert.Equal(9, GS.PlayerProgress.cellArray[1][2]);
 			GS.IsEncrypt = false;
 			GS.PlayerProgress.IsSFX = false;
 			gs.ResetScore();
