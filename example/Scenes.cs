@@ -89,10 +89,7 @@ namespace Example
 			MakeButton("InApp", pause, 3f, -7.2f, -1f, 1f, "InApp", "Pause");
 
 			GameObject particles = new GameObject("Particles");
-			GameObject hand = new GameObject("Hand");
-			hand.AddComponent<MeshRenderer>();
-			Animator handAnim = hand.AddComponent<Animator>();
-			hand.SetActive(false);
+			Animator handAnim = MakeHand();
 			exSpriteBorder select;
 			Transform sumBorder;
 			TextMesh sum;
@@ -162,10 +159,7 @@ namespace Example
 			sumHelp.transform.parent.localPosition = new Vector3(0f, -3.5f, 0f);
 			GameObject highlight = new GameObject("Highlight");
 			GameObject note = Text("Note", highlight, 0f, -4.5f, "Swipe across the tiles").gameObject;
-			GameObject hand = new GameObject("Hand");
-			hand.AddComponent<MeshRenderer>();
-			hand.AddComponent<Animator>();
-			hand.SetActive(false);
+			GameObject hand = MakeHand().gameObject;
 			exSpriteBorder select;
 			Transform sumBorder;
 			TextMesh sum;
@@ -299,6 +293,16 @@ namespace Example
 				cells[k]._BotCell = i < rows - 1 ? cells[k + cols] : null;
 			}
 			return cells;
+		}
+
+		// The tutorial's hand, hidden until a script shows it.
+		static Animator MakeHand()
+		{
+			GameObject hand = new GameObject("Hand");
+			hand.AddComponent<MeshRenderer>();
+			Animator anim = hand.AddComponent<Animator>();
+			hand.SetActive(false);
+			return anim;
 		}
 
 		// The drag borders: the select border (hidden) holding the sum border and its text, and the L-shaped one.

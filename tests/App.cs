@@ -61,6 +61,17 @@ namespace Tests
 			return log.ToString();
 		}
 
+		// Holds the pointer on each object in turn, a frame each, without releasing.
+		public static void Hold(params string[] paths)
+		{
+			Camera cam = GameObject.FindWithTag("GUICamera").camera;
+			foreach (string p in paths)
+			{
+				Player.SetPointer(cam.WorldToScreenPoint(GameObject.Find(p).transform.position), true);
+				Player.Frame(Host.FrameTime);
+			}
+		}
+
 		public static CellObj Cell(string path)
 		{
 			return GameObject.Find(path).GetComponent<CellObj>();

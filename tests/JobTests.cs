@@ -51,12 +51,6 @@ namespace Tests
 			return App.Find<TextMesh>(path).text;
 		}
 
-		static void Hold(string path)
-		{
-			Player.SetPointer(GameObject.FindWithTag("GUICamera").camera.WorldToScreenPoint(GameObject.Find(path).transform.position), true);
-			Host.Frames(1);
-		}
-
 		static string Click(string path)
 		{
 			return App.Log(() =>
@@ -126,11 +120,11 @@ namespace Tests
 			Play(Grid);
 			Assert.Equal(40, App.Cell("Board/0/3").GetData());
 			Assert.Equal(Grid.Sum().ToString(), Text("HUD/Score"));
-			Hold("Board/0/0");
-			Hold("Board/0/1");
+			App.Hold("Board/0/0");
+			App.Hold("Board/0/1");
 			Assert.Equal("3", GameLogic.m_GameLogic._sumScore.text);
-			Hold("Board/0/2");
-			Hold("Board/0/3");
+			App.Hold("Board/0/2");
+			App.Hold("Board/0/3");
 			Assert.Equal("6", GameLogic.m_GameLogic._sumScore.text);
 			Host.Drag("Board/0/3");
 			Assert.Equal(6, App.Cell("Board/0/2").GetData());

@@ -38,16 +38,6 @@ namespace Tests
 			return values;
 		}
 
-		static void Hold(params string[] paths)
-		{
-			Camera cam = GameObject.FindWithTag("GUICamera").camera;
-			foreach (string p in paths)
-			{
-				Player.SetPointer(cam.WorldToScreenPoint(GameObject.Find(p).transform.position), true);
-				Player.Frame(Host.FrameTime);
-			}
-		}
-
 		static void Release()
 		{
 			Player.SetPointer(Input.mousePosition, false);
@@ -65,7 +55,7 @@ namespace Tests
 			Play(11);
 			int[] board = { 11, 12, 18, 12, 22, 13, 22, 27, 12, 18, 12, 18, 22, 27, 22, 23 };
 			Lay("Board", 4, board);
-			Hold("Board/0/0", "Board/1/1");
+			App.Hold("Board/0/0", "Board/1/1");
 			Assert.Equal("11", Sum());
 			string log = App.Log(() =>
 			{
@@ -85,15 +75,15 @@ namespace Tests
 		{
 			Play(12);
 			Lay("Board", 4, 11, 18, 12, 18, 22, 27, 22, 27, 2, 3, 4, 5, 22, 27, 22, 23);
-			Hold("Board/2/0", "Board/2/1", "Board/2/2");
+			App.Hold("Board/2/0", "Board/2/1", "Board/2/2");
 			Assert.Equal("9", Sum());
-			Hold("Board/2/1");
+			App.Hold("Board/2/1");
 			Assert.Equal("5", Sum());
-			Hold("Board/2/2", "Board/2/3", "Board/2/1");
+			App.Hold("Board/2/2", "Board/2/3", "Board/2/1");
 			Assert.Equal("14", Sum());
-			Hold("Board/2/0");
+			App.Hold("Board/2/0");
 			Assert.Equal("2", Sum());
-			Hold("Board/2/1", "Board/2/2", "Board/2/3", "Board/2/2");
+			App.Hold("Board/2/1", "Board/2/2", "Board/2/3", "Board/2/2");
 			Assert.Equal("9", Sum());
 			Release();
 			Assert.Equal(9, App.Cell("Board/2/2").GetData());
@@ -125,13 +115,13 @@ namespace Tests
 			Material border = GameLogic.m_GameLogic.SumBorder.renderer.material;
 			for (int k = 4; k < 16; k++)
 			{
-				Hold("Board/" + k / 4 + "/" + k % 4);
+				App.Hold("Board/" + k / 4 + "/" + k % 4);
 				Assert.True(GameLogic.m_GameLogic._fontColList[bands[k]]._Normal.Equals(border.color), "sum " + board[k]);
 				Release();
 			}
 			for (int k = 0; k < 4; k++)
 			{
-				Hold("Board/0/" + k);
+				App.Hold("Board/0/" + k);
 				Assert.Equal((11 * (k + 1)).ToString(), Sum());
 				Assert.True(GameLogic.m_GameLogic._fontColList[bands[k]]._Normal.Equals(border.color), "sum " + Sum());
 			}
@@ -175,14 +165,14 @@ namespace Tests
 			// A fourth 1-tile under the row (the scene hides row 1 at this step).
 			GameObject.Find("HelpHud/1/2").transform.localScale = Vector3.one;
 			App.Cell("HelpHud/1/2").SetText(1);
-			Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2", "HelpHud/1/2");
+			App.Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2", "HelpHud/1/2");
 			Assert.Equal("7", Helpmanager.m_GameLogic._sumScore.text);
 			Assert.Equal("4+2+1", Helpmanager.m_GameLogic.SumHelpContainer.text);
 			Release();
 			Assert.Equal(new int[] { 0, 0, 7 }, Values("HelpHud", 3, 3));
 			Assert.Equal(1, App.Cell("HelpHud/1/2").GetData());
 			Lay("HelpHud", 3, 0, 1, 1);
-			Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2");
+			App.Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2");
 			Assert.Equal("3", Helpmanager.m_GameLogic._sumScore.text);
 			Assert.Equal("0+2+1", Helpmanager.m_GameLogic.SumHelpContainer.text);
 			Release();
@@ -195,10 +185,10 @@ namespace Tests
 			App.Start("Help", 18);
 			Host.Wait(2f);
 			Lay("HelpHud", 3, 1, 5, 1);
-			Hold("HelpHud/0/0", "HelpHud/0/1");
+			App.Hold("HelpHud/0/0", "HelpHud/0/1");
 			Assert.Equal("4", Helpmanager.m_GameLogic._sumScore.text);
 			Release();
-			Hold("HelpHud/0/1", "HelpHud/0/2");
+			App.Hold("HelpHud/0/1", "HelpHud/0/2");
 			Assert.Equal("5", Helpmanager.m_GameLogic._sumScore.text);
 			Release();
 			Assert.Equal(new int[] { 1, 5, 1 }, Values("HelpHud", 3, 3));
