@@ -50,6 +50,7 @@ namespace Example
 			source.loop = true;
 			music.AddComponent<BGSound>();
 			root.AddComponent<GS>().SoundControlers = sounds.transform;
+			root.AddComponent<InAppsSettings>();
 		}
 
 		static void BuildGamePlay()

@@ -28,7 +28,7 @@ namespace Tests
 		public static void Fresh(int seed = 7)
 		{
 			Host.Setup(SaveDir, seed);
-			foreach (string name in new string[] { "Prime31.FacebookAndroid", "Prime31.ChartboostAndroid", "SwarmLeaderboard" })
+			foreach (string name in new string[] { "Prime31.FacebookAndroid", "Prime31.ChartboostAndroid", "SwarmLeaderboard", "Prime31.GoogleIAB", "Prime31.GoogleIABManager" })
 			{
 				foreach (FieldInfo f in typeof(GS).Assembly.GetType(name).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 				{

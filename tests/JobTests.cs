@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Example;
 using IxlaVel.Gaming.Engine;
 using Prime31;
@@ -78,16 +79,6 @@ namespace Tests
 					NotificationCentre.Instance.AddObserver(o, name);
 				}
 				return o;
-			}
-
-			void PurchaseCoin(ButtonEventArgs args)
-			{
-				Got.Add("PurchaseCoin " + args.Data);
-			}
-
-			void RestorePurchase(ButtonEventArgs args)
-			{
-				Got.Add("RestorePurchase");
 			}
 
 			void OnMenuItem()
@@ -203,12 +194,11 @@ namespace Tests
 			Assert.Equal(new string[] { "[iTween] punch 0", "[iTween] punch 1" }, log.Split('\n').Where(l => l.Contains("punch")).Select(l => l.Trim()));
 		}
 
-		// 6. Sound, Pause, Resume, InApp and its two answers, Restart.
+		// 6. Sound, Pause, Resume, InApp's prompt, Restart.
 		[Fact]
 		public void ButtonsAct()
 		{
 			Play(Grid);
-			Observer observer = Observer.Of("PurchaseCoin", "RestorePurchase");
 			Click("HUD/Sound");
 			Assert.False(GS.PlayerProgress.IsSFX || GS.PlayerProgress.IsMusic || Saved().IsSFX || Saved().IsMusic);
 			Assert.Equal("SoundOff", GameObject.Find("HUD/Sound").renderer.material.mainTexture.name);
@@ -219,14 +209,10 @@ namespace Tests
 			Click("PauseMenu/Resume");
 			Assert.Equal("Base", GameEngine.CurrentLayer);
 			Assert.False(GameLogic.isPause);
-			foreach (string answer in new string[] { "Remove Ads for $0.99", "Restore Purchase" })
-			{
-				Click("HUD/Pause");
-				Assert.Contains("[Remove Ads for $0.99] [Restore Purchase]", Click("PauseMenu/InApp"));
-				Assert.False(GameLogic.isPause);
-				Host.Native("EtceteraAndroidManager.alertButtonClicked", answer);
-			}
-			Assert.Equal(new string[] { "PurchaseCoin removeads.maths", "RestorePurchase" }, observer.Got);
+			Click("HUD/Pause");
+			Assert.Contains("[Remove Ads for $0.99] [Restore Purchase]", Click("PauseMenu/InApp"));
+			Assert.False(GameLogic.isPause);
+			Assert.True(GS.IsFromRemoveAdsBtn);
 			Click("HUD/Restart");
 			Assert.Equal(string.Empty, Text("HUD/Score"));
 			Assert.All(GS.PlayerProgress.cellArray, row => Assert.Equal(new int[] { -1, -1, -1, -1 }, row));
@@ -367,12 +353,11 @@ namespace Tests
 			GS.IsEncrypt = false;
 			GS.PlayerProgress.IsSFX = false;
 			gs.ResetScore();
+			Assert.Equal(0, Saved().HighScore);
 			Assert.False(Saved().IsSFX);
 			gs.ResetSettings();
 			Assert.True(Saved().IsSFX);
-			Assert.Equal(42, Saved().HighScore);
 			gs.ResetGame();
-			Assert.Equal(0, Saved().HighScore);
 			Assert.Empty(Saved().cellArray);
 			gs.StartCoroutine(gs.ChangeLayer(1f, "Pause"));
 			Host.Wait(0.9f);
@@ -394,6 +379,30 @@ namespace Tests
 			Assert.True(push > 0f && body.transform.position.z > z);
 			Host.Swipe(new Vector3(320f, 100f, 0f));
 			Assert.Equal(2f * push, body.velocity.z, 4);
+		}
+
+		// 15. Remove ads: unpaid, the purchase fails; once the store owns it, Restore turns the ads off.
+		[Fact]
+		public void RemoveAdsAsksTheStore()
+		{
+			Play(Grid);
+			Click("HUD/Pause");
+			Click("PauseMenu/InApp");
+			Host.Native("EtceteraAndroidManager.alertButtonClicked", "Remove Ads for $0.99");
+			Assert.Equal("Wait", GameEngine.CurrentLayer);
+			Assert.Contains("[Etcetera] alert: I Hate Maths: No purchase was made. [OK]", App.Log(() => Host.Wait(0.1f)));
+			Assert.True(Saved().IsShowAds);
+			Host.Native("EtceteraAndroidManager.alertButtonClicked", "OK");
+			Assert.Equal("Base", GameEngine.CurrentLayer);
+			Assert.Null(GameObject.Find("00_ScriptObject_S0/ProgressIndicator"));
+			((List<string>)typeof(GoogleIAB).GetField("owned", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Add("removeads.maths");
+			Click("HUD/Pause");
+			Click("PauseMenu/InApp");
+			Host.Native("EtceteraAndroidManager.alertButtonClicked", "Restore Purchase");
+			Host.Wait(0.1f);
+			Assert.False(Saved().IsShowAds);
+			Host.Native("EtceteraAndroidManager.alertButtonClicked", "OK");
+			Assert.DoesNotContain("interstitial", GameOver());
 		}
 	}
 }

@@ -106,6 +106,7 @@ public  class PlayerPreferance
 
 	public void ResetLeaderbords()
 	{
-		
+		HighScore = 0;
+		playerScore = 0;
 	}
 }
