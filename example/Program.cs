@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -141,7 +142,7 @@ namespace Example
 					for (int i = 0; i < pairs.Length; i++)
 					{
 						string[] xy = pairs[i].Split(',');
-						points[i] = new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0f);
+						points[i] = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
 					}
 					Swipe(points);
 					break;
@@ -149,7 +150,7 @@ namespace Example
 					Key(rest);
 					break;
 				case "wait":
-					Wait(float.Parse(rest));
+					Wait(float.Parse(rest, CultureInfo.InvariantCulture));
 					break;
 				case "native":
 					Native(words[1], words.Length > 2 ? rest.Substring(words[1].Length).Trim() : null);

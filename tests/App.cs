@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Example;
@@ -69,6 +70,24 @@ namespace Tests
 			{
 				Player.SetPointer(cam.WorldToScreenPoint(GameObject.Find(p).transform.position), true);
 				Player.Frame(Host.FrameTime);
+			}
+		}
+
+		// Runs the action on a device whose numbers read "1.234,5".
+		public static void InCommaCulture(Action action)
+		{
+			CultureInfo old = CultureInfo.CurrentCulture;
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = old;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Example;
@@ -61,9 +62,12 @@ namespace Tests
 			});
 		}
 
+		// Key A held for a few frames.
 		static string GameOver()
 		{
-			Host.Key("A");
+			Player.SetKey(KeyCode.A, true);
+			Host.Frames(3);
+			Player.SetKey(KeyCode.A, false);
 			return App.Log(() => Host.Wait(11f));
 		}
 
@@ -87,7 +91,7 @@ namespace Tests
 			}
 		}
 
-		// 1. First run saves the empty 4x4 grid and goes on to GamePlay; a later run loads the saved progress.
+		// 1. First run saves the empty 4x4 grid and goes on to GamePlay; a later run loads the saved progress, or keeps an unreadable save.
 		[Fact]
 		public void StartSavesTheGridThenLoadsIt()
 		{
@@ -102,6 +106,11 @@ namespace Tests
 			Assert.Equal(77, GS.PlayerProgress.HighScore);
 			Assert.Equal(4, GS.PlayerProgress.cellArray.Count);
 			Assert.Equal("GamePlay", Player.LoadedScene);
+			string cut = App.SavedFile().Substring(0, 60);
+			File.WriteAllText(Path.Combine(App.SaveDir, "GUEST.dat"), cut);
+			App.Fresh();
+			Host.Load("Start");
+			Assert.Equal(cut, App.SavedFile());
 		}
 
 		// 2. The saved grid fills the board; a drag of one band shows its running sum, lands on the last tile, saves all.
@@ -171,7 +180,7 @@ namespace Tests
 			Assert.Equal("Best: " + total, Text("GameOver/BestScore/BestText"));
 			Assert.Equal(1.74f, GameObject.Find("GameOver/Share").transform.localScale.x);
 			Assert.Equal(2.4f, GameObject.Find("GameOver/Restart").transform.localScale.x);
-			Assert.Contains("[Swarm] submit " + total + " to leaderboard 19489", log);
+			Assert.Single(log.Split('\n'), l => l.Contains("[Swarm] submit " + total + " to leaderboard 19489"));
 			Assert.Contains("[Chartboost] show interstitial Default", log);
 			Assert.Contains("[Etcetera] ask for review", log);
 			Assert.True(GS.IsInReview);
@@ -288,7 +297,7 @@ namespace Tests
 			Observer observer = Observer.Of("OnMenuItem");
 			Host.Wait(1f);
 			Assert.Equal("ITEM 3", Text("UIBackGround/TitleLine/MenuText"));
-			Assert.NotEmpty(observer.Got);
+			Assert.Single(observer.Got);
 			observer.Got.Clear();
 			Host.Swipe(new Vector3(500f, 300f, 0f), new Vector3(500f, 330f, 0f), new Vector3(500f, 360f, 0f));
 			Host.Wait(1f);
@@ -303,7 +312,7 @@ namespace Tests
 			Host.Wait(1f);
 			Assert.Equal(180f, GameObject.Find("Menu").transform.eulerAngles.z, 3);
 			Assert.Equal("ITEM 3", Text("UIBackGround/TitleLine/MenuText"));
-			Assert.True(observer.Got.Count > 1);
+			Assert.Equal(2, observer.Got.Count);
 		}
 
 		// 11. The English language file's text; a language with no file falls back to English.
@@ -324,7 +333,7 @@ namespace Tests
 		public void ImageListReadsRemovesResets()
 		{
 			App.Start("Start");
-			GS.ReadImageFromFolder();
+			App.InCommaCulture(GS.ReadImageFromFolder);
 			Assert.Equal(2, GS.ImageInfo.Count);
 			ImageData second = GS.MainImageInfo[1];
 			Assert.Equal(new object[] { "Image2", 0.5f, 0.5f, 0.5f, 0f, "Second" }, new object[] { second.FileName, second.XTailing, second.YTailing, second.Xoffset, second.Yoffset, second.Answer });

@@ -239,7 +239,7 @@ namespace Tests
 			{
 				Assert.Equal("Salut", MultilingualManager.GetRegionalText("Hello", "French").Message);
 				Assert.Equal("Hi there", MultilingualManager.GetRegionalText("Hello", "German").Message);
-				Assert.Equal(new Color(0.5f, 1f, 0.25f, 1f), MultilingualManager.GetRegionalText("Tint").FontMaterial.color);
+				App.InCommaCulture(() => Assert.Equal(new Color(0.5f, 1f, 0.25f, 1f), MultilingualManager.GetRegionalText("Tint").FontMaterial.color));
 				Assert.Equal(new Color(1f, 1f, 1f, 0.5f), MultilingualManager.GetRegionalText("Alpha").FontMaterial.color);
 			}
 			finally

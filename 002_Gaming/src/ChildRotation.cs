@@ -57,6 +57,9 @@ public class ChildRotation : MonoBehaviour
 	// is palay Sound
 	private bool isPlaySound = true;
 
+	// set once the arrival's action is sent; cleared with isPlaySound when the item leaves the slot
+	private bool isActionSent;
+
 	// if true than after selection of menu item send the data
 	// if false after selection of menu item send action
 	public bool IsSendData;
@@ -323,6 +326,7 @@ public class ChildRotation : MonoBehaviour
 
 			// who has been already center they reset the play sound values
 			isPlaySound = true;
+			isActionSent = false;
 		}
 		
 		// The bounding rect is taken after a yield, so it uses the texture and scale set above.
@@ -334,15 +338,15 @@ public class ChildRotation : MonoBehaviour
 		{
 			case MenuExecutation.PitPoint:
 			case MenuExecutation.Both:
-				// This check also requires no held press. Because isPlaySound was cleared above,
-				// it passes on the arrival pass and on every later pass while the item stays in
-				// the slot.
+				// This check also requires no held press. isActionSent lets it pass once per
+				// arrival, not on every later pass while the item stays in the slot.
 				if( Math.Round ( this.transform.position.x,  1) == Math.Round( touchPositions[activeTouchPoistion].x, 1 )
 				    && Math.Round ( this.transform.position.y,  1) == Math.Round( touchPositions[activeTouchPoistion].y, 1 )
 				    && !IxlaVelInput.IsTouchPressed
 			        && !IxlaVelInput.IsTouchDown
-			        && !IxlaVelInput.IsTouchUp && !isPlaySound )
+			        && !IxlaVelInput.IsTouchUp && !isPlaySound && !isActionSent )
 				{
+					isActionSent = true;
 					// if  send action
 					if( IsSendData )
 					{

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the global game state and saves or loads player data.
@@ -32,6 +33,9 @@ public class GS : MonoBehaviour
 	public const string FEEDBACK_EMAIL = "feedback@mail.example";
 
 	public static bool IsEncrypt = false;
+
+	// Set when a save was found but could not be read, so nothing is saved over it in this run.
+	private static bool isLoadFailed;
 
 	public static bool IsTicking = false;
 	private static GS instance;
@@ -183,11 +187,15 @@ public class GS : MonoBehaviour
 
 	/// <summary>
 	/// If saving throws, the error is logged and the application quits; otherwise it returns the
-	/// store's result.
+	/// store's result. After a failed load it saves nothing and returns false.
 	/// </summary>
 	public static bool SavePlayerPreferences()
 	{
 		bool success = false;
+		if (isLoadFailed)
+		{
+			return success;
+		}
 
 		try
 		{
@@ -209,14 +217,15 @@ public class GS : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A missing or unreadable block asks for default data; any exception returns false and leaves
-	/// the current progress in place.
+	/// A missing or unreadable block asks for default data; any exception is logged, returns false,
+	/// leaves the current progress in place and keeps the save from being written over.
 	/// </summary>
 	public static bool LoadPlayerPreferences()
 	{
 		bool success = false;
 		bool blockFound = false;
 		string str = string.Empty;
+		isLoadFailed = false;
 		try
 		{
 			blockFound = IxlaVel.Gaming.Engine.GameEngine.LoadPlayerData("GUEST",ref str);
@@ -246,8 +255,10 @@ public class GS : MonoBehaviour
 				NotificationCentre.Instance.PostNotification(null,"LoadDefaultData");
 			}
 		}
-		catch
+		catch (Exception e)
 		{
+			Debug.LogError(e.Message);
+			isLoadFailed = true;
 			success = false;
 		}
 		return success;
@@ -303,7 +314,8 @@ public class GS : MonoBehaviour
 
 	/// <summary>
 	/// Each line of the resource is split on tabs and needs six fields: name, four numbers and an
-	/// answer. A bad number throws from float.Parse.
+	/// answer, the numbers written with a dot whatever the device's culture. A bad number throws
+	/// from float.Parse.
 	/// </summary>
 	public static void ReadImageFromFolder()
 	{
@@ -313,7 +325,7 @@ public class GS : MonoBehaviour
 
 		foreach (List<string> data in tmp) 
 		{
-			MainImageInfo.Add(new ImageData(data[0],float.Parse(data[1]),float.Parse(data[2]),float.Parse(data[3]),float.Parse(data[4]),data[5]));
+			MainImageInfo.Add(new ImageData(data[0],float.Parse(data[1],CultureInfo.InvariantCulture),float.Parse(data[2],CultureInfo.InvariantCulture),float.Parse(data[3],CultureInfo.InvariantCulture),float.Parse(data[4],CultureInfo.InvariantCulture),data[5]));
 		}
 
 		ResetImageData();

@@ -411,7 +411,7 @@ public class GameLogic : MonoBehaviour {
 	// Update is called once per frame
 	void Update()
 	{
-		if (Input.GetKey(KeyCode.A))
+		if (Input.GetKey(KeyCode.A) && !isGameover)
 		{
 			StartCoroutine(OnGameover());
 			isGameover = true;

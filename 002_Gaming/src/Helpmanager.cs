@@ -304,6 +304,7 @@ public class Helpmanager : MonoBehaviour {
 			{
 				_animBtn.SetBool("IsAnim",false);
 				StopCoroutine("WaitForBtnAnim");
+				audio.Stop();
 			}
 			if(Physics.Raycast(Cam.ScreenPointToRay(Input.mousePosition), out buttonHit,200))
 			{

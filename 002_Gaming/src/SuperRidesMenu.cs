@@ -121,19 +121,23 @@ public class SuperRidesMenu : MonoBehaviour
 			{
 				SetAngle(lastMenuElulerZ - Mathf.Abs(TouchDegreeOffset));
 			}
-			// Rounds to the nearest step. With a step of 15, z=40 gives mod 10 and diff 5, so the
-			// menu turns +5 to 45. z=35 gives mod 5, so it turns -5 to 30. An exact half goes up.
-			rotationAngleMod = transform.localEulerAngles.z % Mathf.Abs(TouchDegreeOffset);
-			if (rotationAngleMod != 0f)
+			else
 			{
-				rotationModAngleDiff = Mathf.Abs(TouchDegreeOffset) - rotationAngleMod;
-				if (rotationAngleMod >= rotationModAngleDiff)
+				// Rounds to the nearest step, unless a flick's tween is running. With a step of 15, z=40
+				// gives mod 10 and diff 5, so the menu turns +5 to 45. z=35 gives mod 5, so it turns -5
+				// to 30. An exact half goes up.
+				rotationAngleMod = transform.localEulerAngles.z % Mathf.Abs(TouchDegreeOffset);
+				if (rotationAngleMod != 0f)
 				{
-					Rotate(rotationModAngleDiff);
-				}
-				if (rotationAngleMod < rotationModAngleDiff)
-				{
-					Rotate(-rotationAngleMod);
+					rotationModAngleDiff = Mathf.Abs(TouchDegreeOffset) - rotationAngleMod;
+					if (rotationAngleMod >= rotationModAngleDiff)
+					{
+						Rotate(rotationModAngleDiff);
+					}
+					if (rotationAngleMod < rotationModAngleDiff)
+					{
+						Rotate(-rotationAngleMod);
+					}
 				}
 			}
 			// Clearing every point stops the next frame from continuing the old drag.

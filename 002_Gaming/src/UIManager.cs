@@ -10,7 +10,7 @@ public class UIManager : MonoBehaviour
     /// holds one.
     /// </summary>
     private static UIManager inst;
-    public UIManager Instnace
+    public static UIManager Instnace
     {
         get
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -99,10 +100,10 @@ namespace IxlaVel.Gaming
                         textNode = node.SelectSingleNode("Forecolor/r");
                         if ((textNode != null))
                         {
-                            // A failed parse yields 0 and uses the current culture. Values above 2
+                            // A failed parse yields 0 and uses the invariant culture. Values above 2
                             // are read as 0 to 255 and divided by 256, so 128 becomes 0.5. Values
                             // in (1, 2] become 1, and negatives turn positive.
-                            float.TryParse(textNode.InnerText, out rCol);
+                            float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out rCol);
                             if (rCol > 2)
                                 rCol /= 256f;
                             else if (rCol > 1)
@@ -112,7 +113,7 @@ namespace IxlaVel.Gaming
                         textNode = node.SelectSingleNode("Forecolor/g");
                         if ((textNode != null))
                         {
-                            float.TryParse(textNode.InnerText, out gCol);
+                            float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out gCol);
                             if (gCol > 2)
                                 gCol /= 256F;
                             else if (gCol > 1)
@@ -122,7 +123,7 @@ namespace IxlaVel.Gaming
                         textNode = node.SelectSingleNode("Forecolor/b");
                         if ((textNode != null))
                         {
-                            float.TryParse(textNode.InnerText, out bCol);
+                            float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out bCol);
                             if (bCol > 2)
                                 bCol /= 256F;
                             else if (bCol > 1)
@@ -132,7 +133,7 @@ namespace IxlaVel.Gaming
                         textNode = node.SelectSingleNode("Forecolor/a");
                         if ((textNode != null))
                         {
-                            float.TryParse(textNode.InnerText, out aCol);
+                            float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out aCol);
                             if (aCol > 2)
                                 aCol /= 256F;
                             else if (aCol > 1)
