@@ -114,7 +114,7 @@ public class MenuAction : MonoBehaviour
                 // to this prompt. The button titles below must match the strings it compares
                 // against.
                 GS.IsFromRemoveAdsBtn = true;
-                EtceteraAndroid.showAlert("I Hate Maths", "Remove all Ads from I Hate Maths, improve performance and have more fun.", "Remove Ads for $0.99", "Restore Purchase");
+                EtceteraAndroid.showAlert(GS.APPLICATION_NAME, "Remove all Ads from I Hate Maths, improve performance and have more fun.", "Remove Ads for $0.99", "Restore Purchase");
                 break;
 
         }
@@ -246,7 +246,7 @@ public class MenuAction : MonoBehaviour
     void fbPublishPermisionsFaildEvent(P31Error error)
     {
         Debug.Log("FB Publish Permission Fail ERROR: " + error);
-        EtceteraAndroid.showAlert("I Hate Maths", "Failed to post", "OK");
+        EtceteraAndroid.showAlert(GS.APPLICATION_NAME, "Failed to post", "OK");
         GS.ProgressIndicator(false);
         GameEngine.CurrentLayer = GS.LastLayer;
     }
@@ -256,11 +256,11 @@ public class MenuAction : MonoBehaviour
         Debug.Log("Try to posting on facebook");
         Dictionary<string, object> parameters = new Dictionary<string, object>
         {           
-            { "link", "https://goo.gl/TB1I8G" },
-            { "name", "I Hate Maths"},
-            { "caption", "I Hate Maths"},
-            { "description", "It's common that many people hate math, but now a days you can play \"I Hate Maths\" and take out your anger." },
-            { "picture", "https://goo.gl/Of0FgZ" }
+            { "link", GS.APPLICATION_URL },
+            { "name", GS.APPLICATION_NAME },
+            { "caption", GS.APPLICATION_NAME },
+            { "description", GS.SHARETEXT },
+            { "picture", GS.APPFBIMAGEURL }
         };
 
         FacebookAndroid.showFacebookShareDialog(parameters);
@@ -271,12 +271,12 @@ public class MenuAction : MonoBehaviour
 
         if (error != null)
         {
-            EtceteraAndroid.showAlert("I Hate Maths", "Failed to post", "OK");
+            EtceteraAndroid.showAlert(GS.APPLICATION_NAME, "Failed to post", "OK");
             Debug.LogError("Posting on Facebook is Failed, ERROR: " + error);
         }
         else
         {
-            EtceteraAndroid.showAlert("I Hate Maths", "Successfully posted", "OK");
+            EtceteraAndroid.showAlert(GS.APPLICATION_NAME, "Successfully posted", "OK");
             Utils.logObject(result);
         }
         GS.ProgressIndicator(false);
@@ -315,7 +315,7 @@ public class MenuAction : MonoBehaviour
         {
             msg = "Failed to post";
         }
-        EtceteraAndroid.showAlert("I Hate Maths", msg, "OK");
+        EtceteraAndroid.showAlert(GS.APPLICATION_NAME, msg, "OK");
         Utils.logObject(obj);
         GS.ProgressIndicator(false);
         GameEngine.CurrentLayer = GS.LastLayer;
@@ -324,7 +324,7 @@ public class MenuAction : MonoBehaviour
     void ShareDialogFailedEvent(P31Error error)
     {
         Debug.Log("Facebook posting fail : " + error);
-        EtceteraAndroid.showAlert("I Hate Maths", "Failed to post", "OK");
+        EtceteraAndroid.showAlert(GS.APPLICATION_NAME, "Failed to post", "OK");
         GS.ProgressIndicator(false);
         GameEngine.CurrentLayer = GS.LastLayer;
     }

@@ -62,7 +62,7 @@ public  class PlayerPreferance
 		ResetSttings();
 		ResetLeaderbords();
 
-		AppVersion = 1.0f;
+		AppVersion = GS.APPLICATION_VERSION;
 		IsAleradyRated = false;
 		IsAleradyRevied = false;
 		// New players start with 300 coins.
