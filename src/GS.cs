@@ -199,8 +199,7 @@ public class GS : MonoBehaviour
 
 		try
 		{
-			string result = string.Empty;
-			result = IxlaVel.Gaming.Engine.GameEngine.Serialize(typeof(PlayerPreferance),PlayerProgress,IxlaVel.Gaming.Engine.SerializationType.XML);
+			string result = IxlaVel.Gaming.Engine.GameEngine.Serialize(typeof(PlayerPreferance),PlayerProgress,IxlaVel.Gaming.Engine.SerializationType.XML);
 			if (IsEncrypt)
 			{
 				result = Encryption.Encrypt(result,SecurityKey);

@@ -782,7 +782,7 @@ public class GameLogic : MonoBehaviour {
 				id = 6;
 			}
 		}
-		SumBorder.renderer.material.color = (_fontColList[id]._Normal);
+		SumBorder.renderer.material.color = _fontColList[id]._Normal;
 	}
 	private int val;
 	/// <summary>
@@ -989,7 +989,7 @@ public class GameLogic : MonoBehaviour {
 	{
 		if (_fontColList[index] != null)
 		{
-			return (_fontColList[index]);
+			return _fontColList[index];
 		}
 		return null;
 	}

@@ -64,7 +64,7 @@ namespace IxlaVel.Gaming
 
                 if (txtAsset != null)
                 {
-                    xmlDoc.LoadXml(txtAsset.text.ToString());
+                    xmlDoc.LoadXml(txtAsset.text);
                     // A null tag matches an empty Code element.
                     string code = xmlTag ?? string.Empty;
 
@@ -84,7 +84,7 @@ namespace IxlaVel.Gaming
                         if (node != null)
                             break;
                     }
-                    if ((node != null))
+                    if (node != null)
                     {
                         languageData = new LanguageData();
                         // Stores the tag as given, including null.
@@ -93,12 +93,12 @@ namespace IxlaVel.Gaming
                         languageData.FontMaterial = lFontMatrial;
 
                         XmlNode textNode = node.SelectSingleNode("Text");
-                        if ((textNode != null))
+                        if (textNode != null)
                         {
                             languageData.Message = textNode.InnerText;
                         }
                         textNode = node.SelectSingleNode("Forecolor/r");
-                        if ((textNode != null))
+                        if (textNode != null)
                         {
                             // A failed parse yields 0 and uses the invariant culture. Values above 2
                             // are read as 0 to 255 and divided by 256, so 128 becomes 0.5. Values
@@ -111,7 +111,7 @@ namespace IxlaVel.Gaming
                             rCol = Math.Abs(rCol);
                         }
                         textNode = node.SelectSingleNode("Forecolor/g");
-                        if ((textNode != null))
+                        if (textNode != null)
                         {
                             float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out gCol);
                             if (gCol > 2)
@@ -121,7 +121,7 @@ namespace IxlaVel.Gaming
                             gCol = Math.Abs(gCol);
                         }
                         textNode = node.SelectSingleNode("Forecolor/b");
-                        if ((textNode != null))
+                        if (textNode != null)
                         {
                             float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out bCol);
                             if (bCol > 2)
@@ -131,7 +131,7 @@ namespace IxlaVel.Gaming
                             bCol = Math.Abs(bCol);
                         }
                         textNode = node.SelectSingleNode("Forecolor/a");
-                        if ((textNode != null))
+                        if (textNode != null)
                         {
                             float.TryParse(textNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out aCol);
                             if (aCol > 2)
