@@ -175,7 +175,7 @@ public class CellObj : MonoBehaviour
 		}
 		else 
 		{
-			Tile.renderer.material.color = Helpmanager.m_GameLogic._fontColList[ColorId]._Normal;
+			Tile.renderer.material.color = Helpmanager.m_Helpmanager._fontColList[ColorId]._Normal;
 		}
 		
 	}

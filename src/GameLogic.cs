@@ -587,7 +587,7 @@ public class GameLogic : MonoBehaviour {
 		{
 			_TempSelect.Add(_obj);
 			_PrevSelectObj = _obj;
-			SelectWord(0, _obj);
+			ShowSelectBorder(0, _obj);
 			if(SFX.Instance.audio.mute==false)
 			{
 				audio.clip = BlinkSounds[1];
@@ -597,11 +597,11 @@ public class GameLogic : MonoBehaviour {
 		}
 		else if (!_TempSelect.Contains(_obj))
 		{
-			if (GetNextSelectChar(_PrevSelectObj, _obj))
+			if (CanSelectNext(_PrevSelectObj, _obj))
 			{
 				_TempSelect.Add(_obj);
 				_PrevSelectObj = _obj;
-				SelectWord(MoveDir, _obj);
+				ShowSelectBorder(MoveDir, _obj);
 			}
 		}
 		else if (_obj == _TempSelect[0])
@@ -612,7 +612,7 @@ public class GameLogic : MonoBehaviour {
 				_TempSelect.RemoveAt(i);
 			}
 			_PrevSelectObj = _TempSelect[0];
-			SelectWord(PreMoveDir, _TempSelect[0]);
+			ShowSelectBorder(PreMoveDir, _TempSelect[0]);
 		}
 		else if (_TempSelect.Count > 2)
 		{
@@ -627,12 +627,12 @@ public class GameLogic : MonoBehaviour {
 			{
 				// Called only to restore MoveDir for the new last step; its return value is not
 				// needed because the step was valid before.
-				GetNextSelectChar(_TempSelect[_TempSelect.Count - 2], _obj);
-				SelectWord(MoveDir, _TempSelect[_TempSelect.Count - 1]);
+				CanSelectNext(_TempSelect[_TempSelect.Count - 2], _obj);
+				ShowSelectBorder(MoveDir, _TempSelect[_TempSelect.Count - 1]);
 			}
 			else
 			{
-				SelectWord(PreMoveDir, _TempSelect[0]);
+				ShowSelectBorder(PreMoveDir, _TempSelect[0]);
 			}
 		}
 		SumScore = GetScore();
@@ -666,7 +666,7 @@ public class GameLogic : MonoBehaviour {
 
 	private int RowDiff = 0;
 	private int ColDiff = 0;
-	private bool GetNextSelectChar(CellObj PreObj, CellObj SelectObj)
+	private bool CanSelectNext(CellObj PreObj, CellObj SelectObj)
 	{
 		RowDiff = 0;
 		ColDiff = 0;
@@ -703,7 +703,7 @@ public class GameLogic : MonoBehaviour {
 					return false;
 				}
 				// MoveDir codes: 0 and 2 are a cellName step of +1 and -1 with Parent unchanged, 1
-				// and 3 are a Parent step with cellName unchanged; SelectWord turns them into
+				// and 3 are a Parent step with cellName unchanged; ShowSelectBorder turns them into
 				// border rotations.
 				if ((x1 - x2 == 0) && (x2 - x1 == 0) && y1 - y2 <= -1 && y2 - y1 >= 1)
 				{
@@ -960,26 +960,26 @@ public class GameLogic : MonoBehaviour {
 
 		// Score is the total of all tile values on the board, e.g. tiles 20, 13 and 6 with the
 		// rest empty give 39.
-		int PreData = 0;
+		int boardTotal = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			for (int j = 0; j < 4; j++)
 			{
-				PreData += _Cells[i][j].GetData();
+				boardTotal += _Cells[i][j].GetData();
 			}
 		}
 		// The best score is not updated while the tutorial runs.
-		if (!GS.PlayerProgress.IsShowHelp && GS.PlayerProgress.HighScore < PreData)
+		if (!GS.PlayerProgress.IsShowHelp && GS.PlayerProgress.HighScore < boardTotal)
 		{
-			GS.PlayerProgress.HighScore = PreData;
+			GS.PlayerProgress.HighScore = boardTotal;
 			GS.SavePlayerPreferences();
 
 		}
 		_GamePlayBestScore.text = "" + GS.PlayerProgress.HighScore;
 
-		if (PreData != -1)
+		if (boardTotal != -1)
 		{
-			_ScoreFont.text = "" + PreData;
+			_ScoreFont.text = "" + boardTotal;
 		}
 
 	}
@@ -995,9 +995,9 @@ public class GameLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Selects the word.
+	/// Shows the border of the cell just added to the path.
 	/// </summary>
-	private void SelectWord(int direction, CellObj NextCell)
+	private void ShowSelectBorder(int direction, CellObj NextCell)
 	{
 		if (_TempSelect.Count == 0)
 			return;

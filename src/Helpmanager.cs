@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class Helpmanager : MonoBehaviour {
 	
-	public static Helpmanager m_GameLogic = null;
+	public static Helpmanager m_Helpmanager = null;
 	private exSpriteFont[] fontObjs;
 	private static Camera Cam;
 	private RaycastHit buttonHit;
@@ -55,7 +55,7 @@ public class Helpmanager : MonoBehaviour {
 	// Use this for initialization
 	void Awake () 
 	{	
-		m_GameLogic = this;
+		m_Helpmanager = this;
 		Cam = GameObject.Find("00_HUDCamera").GetComponent<Camera>();
 	}
 	
@@ -333,11 +333,11 @@ public class Helpmanager : MonoBehaviour {
 		{	
 			if(!_TempSelect.Contains (_obj))
 			{
-				if(GetNextSelectChar(_PrevSelectObj,_obj))
+				if(CanSelectNext(_PrevSelectObj,_obj))
 				{
 					_TempSelect.Add (_obj);
 					_PrevSelectObj = _obj;
-					SelectWord(MoveDir,_obj);
+					ShowSelectBorder(MoveDir,_obj);
 					SFX.Instance.AudioPlaySFX(3);
 				}
 				
@@ -353,7 +353,7 @@ public class Helpmanager : MonoBehaviour {
 					}
 					
 					_PrevSelectObj = _TempSelect[0];
-					SelectWord(PreMoveDir,_TempSelect[0]);
+					ShowSelectBorder(PreMoveDir,_TempSelect[0]);
 				}else
 				if(_TempSelect.Count> 2)
 				{
@@ -371,11 +371,11 @@ public class Helpmanager : MonoBehaviour {
 						{
 							// Called only to recompute MoveDir and isDirChanged for the shortened
 							// path; the returned bool is ignored.
-							GetNextSelectChar(_TempSelect[_TempSelect.Count-2],_obj);
-							SelectWord(MoveDir,_TempSelect[_TempSelect.Count-1]);
+							CanSelectNext(_TempSelect[_TempSelect.Count-2],_obj);
+							ShowSelectBorder(MoveDir,_TempSelect[_TempSelect.Count-1]);
 						}else
 						{
-							SelectWord(PreMoveDir,_TempSelect[0]);
+							ShowSelectBorder(PreMoveDir,_TempSelect[0]);
 						}
 						
 					}else
@@ -386,7 +386,7 @@ public class Helpmanager : MonoBehaviour {
 		{
 			_TempSelect.Add (_obj);
 			_PrevSelectObj = _obj;
-			SelectWord(0,_obj);
+			ShowSelectBorder(0,_obj);
 			SFX.Instance.AudioPlaySFX(3);
 		}
 			
@@ -409,7 +409,7 @@ public class Helpmanager : MonoBehaviour {
 			
 	}
 	
-	private bool GetNextSelectChar(CellObj PreObj,CellObj SelectObj)
+	private bool CanSelectNext(CellObj PreObj,CellObj SelectObj)
 	{
 		// Once three tiles are chosen, no more 0 or 1 tiles may be added.
 		if(_TempSelect.Count >2)
@@ -750,7 +750,7 @@ public class Helpmanager : MonoBehaviour {
 		
 	}
 	
-	private void SelectWord(int direction, CellObj NextCell)
+	private void ShowSelectBorder(int direction, CellObj NextCell)
 	{
 		if(_TempSelect.Count == 0)
 			return;

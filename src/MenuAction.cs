@@ -283,8 +283,8 @@ public class MenuAction : MonoBehaviour
         GameEngine.CurrentLayer = GS.LastLayer;
     }
 
-    bool Asuccess = false;
-    bool Bsuccess = false;
+    bool isPosted = false;
+    bool isCompleted = false;
     /// <summary>
     /// A share counts as posted only when completionGesture is "post" and didComplete contains
     /// "true". Missing keys, or either check failing, produce "Failed to post". Both flags are
@@ -293,21 +293,21 @@ public class MenuAction : MonoBehaviour
     void ShareDialogSucceededEvent(Dictionary<string, object> obj)
     {
         msg = string.Empty;
-        Asuccess = false;
-        Bsuccess = false;
+        isPosted = false;
+        isCompleted = false;
         foreach (KeyValuePair<string, object> pair in obj)
         {
             if (pair.Key == "completionGesture" && pair.Value.ToString().Trim().ToLower() == "post")
             {
-                Asuccess = true;
+                isPosted = true;
             }
             if (pair.Key == "didComplete" && pair.Value.ToString().Trim().ToLower().Contains("true"))
             {
-                Bsuccess = true;
+                isCompleted = true;
             }
         }
-        Debug.Log("A success: " + Asuccess + " : " + Bsuccess);
-        if (Asuccess && Bsuccess)
+        Debug.Log("A success: " + isPosted + " : " + isCompleted);
+        if (isPosted && isCompleted)
         {
             msg = "Successfully posted";
         }

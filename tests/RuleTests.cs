@@ -166,15 +166,15 @@ namespace Tests
 			GameObject.Find("HelpHud/1/2").transform.localScale = Vector3.one;
 			App.Cell("HelpHud/1/2").SetText(1);
 			App.Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2", "HelpHud/1/2");
-			Assert.Equal("7", Helpmanager.m_GameLogic._sumScore.text);
-			Assert.Equal("4+2+1", Helpmanager.m_GameLogic.SumHelpContainer.text);
+			Assert.Equal("7", Helpmanager.m_Helpmanager._sumScore.text);
+			Assert.Equal("4+2+1", Helpmanager.m_Helpmanager.SumHelpContainer.text);
 			Release();
 			Assert.Equal(new int[] { 0, 0, 7 }, Values("HelpHud", 3, 3));
 			Assert.Equal(1, App.Cell("HelpHud/1/2").GetData());
 			Lay("HelpHud", 3, 0, 1, 1);
 			App.Hold("HelpHud/0/0", "HelpHud/0/1", "HelpHud/0/2");
-			Assert.Equal("3", Helpmanager.m_GameLogic._sumScore.text);
-			Assert.Equal("0+2+1", Helpmanager.m_GameLogic.SumHelpContainer.text);
+			Assert.Equal("3", Helpmanager.m_Helpmanager._sumScore.text);
+			Assert.Equal("0+2+1", Helpmanager.m_Helpmanager.SumHelpContainer.text);
 			Release();
 			Assert.Equal(new int[] { 0, 0, 3 }, Values("HelpHud", 3, 3));
 		}
@@ -186,10 +186,10 @@ namespace Tests
 			Host.Wait(2f);
 			Lay("HelpHud", 3, 1, 5, 1);
 			App.Hold("HelpHud/0/0", "HelpHud/0/1");
-			Assert.Equal("4", Helpmanager.m_GameLogic._sumScore.text);
+			Assert.Equal("4", Helpmanager.m_Helpmanager._sumScore.text);
 			Release();
 			App.Hold("HelpHud/0/1", "HelpHud/0/2");
-			Assert.Equal("5", Helpmanager.m_GameLogic._sumScore.text);
+			Assert.Equal("5", Helpmanager.m_Helpmanager._sumScore.text);
 			Release();
 			Assert.Equal(new int[] { 1, 5, 1 }, Values("HelpHud", 3, 3));
 		}
