@@ -11,9 +11,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// One test per job of the design, each driven through the example host.
+	/// One test per feature of the game, each driven through the example host.
 	/// </summary>
-	public class JobTests
+	public class FeatureTests
 	{
 		// Row by row: 1,2 (band 0) blink first; 30,28 over 27 (band 5) make the colour hint.
 		static readonly int[] Grid = { 1, 2, 3, 40, 12, 9, 30, 28, 8, 14, 33, 27, 6, 16, 50, 17 };
