@@ -34,7 +34,7 @@ public class GS : MonoBehaviour
 
 	public static bool IsEncrypt = false;
 
-	// Set when a save was found but could not be read, so nothing is saved over it in this run.
+	// Set when a save was found but could not be read, so Start doesn't save the defaults over it.
 	private static bool isLoadFailed;
 
 	public static bool IsTicking = false;
@@ -157,7 +157,10 @@ public class GS : MonoBehaviour
 			}
 		}
 
-		SavePlayerPreferences();
+		if (!isLoadFailed)
+		{
+			SavePlayerPreferences();
+		}
 	}
 
 	void LoadDefaultData()
@@ -187,15 +190,11 @@ public class GS : MonoBehaviour
 
 	/// <summary>
 	/// If saving throws, the error is logged and the application quits; otherwise it returns the
-	/// store's result. After a failed load it saves nothing and returns false.
+	/// store's result.
 	/// </summary>
 	public static bool SavePlayerPreferences()
 	{
 		bool success = false;
-		if (isLoadFailed)
-		{
-			return success;
-		}
 
 		try
 		{
@@ -217,7 +216,7 @@ public class GS : MonoBehaviour
 
 	/// <summary>
 	/// A missing or unreadable block asks for default data; any exception is logged, returns false,
-	/// leaves the current progress in place and keeps the save from being written over.
+	/// leaves the current progress in place and keeps Start from saving over it.
 	/// </summary>
 	public static bool LoadPlayerPreferences()
 	{

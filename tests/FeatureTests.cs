@@ -91,7 +91,7 @@ namespace Tests
 			}
 		}
 
-		// 1. First run saves the empty 4x4 grid and goes on to GamePlay; a later run loads the saved progress, or keeps an unreadable save.
+		// 1. First run saves the empty 4x4 grid and goes on to GamePlay; a later run loads the saved progress, or keeps an unreadable save until the next save.
 		[Fact]
 		public void StartSavesTheGridThenLoadsIt()
 		{
@@ -111,6 +111,8 @@ namespace Tests
 			App.Fresh();
 			Host.Load("Start");
 			Assert.Equal(cut, App.SavedFile());
+			Assert.True(GS.SavePlayerPreferences());
+			Assert.NotEqual(cut, App.SavedFile());
 		}
 
 		// 2. The saved grid fills the board; a drag of one band shows its running sum, lands on the last tile, saves all.
